@@ -1,0 +1,7 @@
+namespace Facebook.Unity
+{
+    internal interface IInternalResult : IResult
+    {
+        string CallbackId { get; }
+    }
+}

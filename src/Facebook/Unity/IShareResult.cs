@@ -1,0 +1,8 @@
+namespace Facebook.Unity
+{
+    public interface IShareResult : IResult
+    {
+        string PostId { get; }
+    }
+
+}

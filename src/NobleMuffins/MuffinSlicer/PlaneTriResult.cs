@@ -1,0 +1,9 @@
+namespace NobleMuffins.MuffinSlicer
+{
+    public enum PlaneTriResult
+    {
+        PTR_FRONT,
+        PTR_BACK,
+        PTR_SPLIT
+    }
+}
