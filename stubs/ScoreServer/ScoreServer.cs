@@ -51,9 +51,8 @@ public class ScoreServer : IDisposable {
     string Answer (HttpListenerRequest request) {
         string path = request.Url.AbsolutePath.TrimEnd('/');
         if (path.EndsWith("/topscore")) {
-            int position = 0;
-            var top = players.OrderByDescending(p => int.Parse(p[4])).Select(p => new Dictionary<string, string> {
-                { "Name", p[2] }, { "Score", p[4] }, { "Position", (++position).ToString() } });
+            var top = players.OrderByDescending(p => int.Parse(p[4])).Select((p, i) => new Dictionary<string, string> {
+                { "Name", p[2] }, { "Score", p[4] }, { "Position", (i + 1).ToString() } });
             return JsonSerializer.Serialize(new { Player = top.ToList() });
         }
         NameValueCollection form = HttpUtility.ParseQueryString(new StreamReader(request.InputStream).ReadToEnd());
