@@ -31,7 +31,7 @@ public class Shot : MonoBehaviour {
 		resolutionsP[10][0] = 2048; resolutionsP[10][1] = 2732;
 
 
-        resolutionsL[0][0] = 690;  resolutionsL[0][1] = 600;
+        resolutionsL[0][0] = 960;  resolutionsL[0][1] = 600;
 		resolutionsL[1][0] = 960; resolutionsL[1][1] = 640;
 		resolutionsL[2][0] = 1136; resolutionsL[2][1] = 600;
 		resolutionsL[3][0] = 1136; resolutionsL[3][1] = 640;

@@ -44,8 +44,8 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void KeyCCapturesElevenPortraitSizes () {
-        new GameObject("Shot").AddComponent<Shot>();
+    public void KeyCCapturesElevenPortraitThenLandscapeSizes () {
+        Shot shot = new GameObject("Shot").AddComponent<Shot>();
         Engine.Frame();
         Engine.Press("c");
         Engine.Run(12);
@@ -54,6 +54,10 @@ public class GameTests : IDisposable {
         Assert.Contains("shot-640x920-0.png", files);
         Assert.Contains("shot-2048x2732-0.png", files);
         Assert.Equal(1, Time.timeScale);
+        shot.MyDeviceOrientation = Shot.DevOrientation.Landscape;
+        Engine.Press("c");
+        Engine.Run(12);
+        Assert.True(File.Exists("ScreenShots/shot-960x600-1.png"));
     }
 
     [Fact]
