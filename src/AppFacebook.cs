@@ -153,6 +153,7 @@ public class AppFacebook : MonoBehaviour {
         yield return www;
         Debug.Log(www.text);
         var result = Json.Deserialize(www.text) as Dictionary<string, object>;
+        if (result == null) yield break;
         topplayers = (List<object>) result["Player"];
         for ( int i = 0; i < topplayers.Count; i++ ) {
             var playerDict = (Dictionary<string, object>) topplayers[i];

@@ -148,5 +148,9 @@ public class GameTests : IDisposable {
         Console.SetOut(console);
         scene.fbapp.OpenURL(scene.fbapp.url_pravilnik);
         Assert.Contains("OpenURL: " + scene.fbapp.url_pravilnik, console.ToString());
+        server.Dispose();
+        scene.fbapp.LoadTopScore();
+        Engine.Frame();
+        Assert.Empty(scene.fbapp.GridTopPlayers.transform.Cast<Transform>());
     }
 }
