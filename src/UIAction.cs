@@ -13,12 +13,10 @@ public class UIAction : MonoBehaviour {
 	}
     public void RunAction(){
         Debug.Log("RUN ACTION: "+name);
-        UIPlayTween[] c1 = GetComponents<UIPlayTween>();
-        foreach (UIPlayTween c in c1) {
+        foreach (UIPlayTween c in GetComponents<UIPlayTween>()) {
           c.Play(true);
         }
-        UIPlaySound[] c2 = GetComponents<UIPlaySound>();
-        foreach (UIPlaySound c in c2) {
+        foreach (UIPlaySound c in GetComponents<UIPlaySound>()) {
             c.Play();
         }
     }
